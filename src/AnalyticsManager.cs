@@ -17,8 +17,8 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
     {
         if (aEvent == null)
             return;
-        // Dispatch is by concrete type; a type without a branch here, such as SocialOnLoginEvent
-        // or RateMeClickEvent, is silently dropped.
+        // Dispatch is by concrete type; a type without a branch here, such as SocialOnLoginEvent,
+        // is silently dropped.
         if (aEvent is GameOverEvent)
         {
             for (var i = 0; i < m_implList.Length; i++)
@@ -82,6 +82,15 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
                 if (m_implList[i] == null)
                     continue;
                 m_implList[i].SendItemUnlockedEvent(aEvent as ItemUnlockedEvent);
+            }
+        }
+        else if (aEvent is RateMeClickEvent)
+        {
+            for (var i = 0; i < m_implList.Length; i++)
+            {
+                if (m_implList[i] == null)
+                    continue;
+                m_implList[i].SendRateMeClickEvent(aEvent as RateMeClickEvent);
             }
         }
     }

@@ -76,9 +76,9 @@ public class CheatManager : MonoBehaviour
 
     void OnClickResetProgress()
     {
-        // Saving follows the clear, so the next load starts from the cleared progress.
+        // A fresh progress is saved and the cache cleared, so the next load starts from it.
+        DataLoader.Instance.SaveUserProgress(new UserProgress());
         DataLoader.Instance.UserProgress = null;
-        DataLoader.Instance.SaveUserProgress();
         SceneManager.LoadScene("MainScene");
     }
 

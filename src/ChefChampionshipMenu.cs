@@ -69,7 +69,7 @@ public class ChefChampionshipMenu : Menu
         base.Init(mngr);
 
         // Resolved in Init, not Awake, so Show relies on Init having run before it is called.
-        m_watchVideoHolder = GetComponentInChildren<ChampionshipWatchVideoHolder> ();
+        m_watchVideoHolder = GetComponentInChildren<ChampionshipWatchVideoHolder> (true);
     }
 
     protected override void Awake()

@@ -46,16 +46,16 @@ public class DailyRewards : MonoBehaviour {
 		// A failed parse leaves lastTime at DateTime.MinValue, so the span is huge and the streak
 		// restarts at day 1.
 		DateTime.TryParse(lastPlayDate, out lastTime);
-		// Whole days only: exactly 2 advances the day, more than 2 restarts at day 1, fewer shows
-		// nothing.
+		// Whole days only: exactly 1 (the next day) advances the day, more than 1 restarts at
+		// day 1, less than a day shows nothing.
 		int span = (currentTime - lastTime).Days;
-		if (span == 2) {
+		if (span == 1) {
 			LevelReward++;
 			if (LevelReward > 6) {
 				LevelReward = 1;
 			}
 			ShowReward();
-		} else if (span > 2) {
+		} else if (span > 1) {
 			LevelReward = 1;
 			ShowReward();
 		}

@@ -113,7 +113,7 @@ public class FacebookPopup : Menu
 
     internal void UpdateButtons()
     {
-        btnLogin.GetComponentInChildren<Text>().text = m_fbManager.IsLoggedIn ? Localizator.Get("btn_logout") : Localizator.Get("btn_login");
+        btnLogin.GetComponentInChildren<Text>(true).text = m_fbManager.IsLoggedIn ? Localizator.Get("btn_logout") : Localizator.Get("btn_login");
     }
 
     /// <summary>

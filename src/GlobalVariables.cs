@@ -89,10 +89,10 @@ public class GlobalVariables : Singleton<GlobalVariables> {
 	public bool WorldIsOpen(eWorldType world)
 	{
 		if (world == eWorldType.WORLD_2) {
-			// Strictly greater: holding exactly the setting's value keeps the world closed.
-			return CurrentAllStars > m_dataLoader.GameSettings.MAX_STARS_TO_OPEN_WORLD_2;
+			// Open once the stars reach the setting's value, as WorldHolder shows the card.
+			return CurrentAllStars >= m_dataLoader.GameSettings.MAX_STARS_TO_OPEN_WORLD_2;
 		} else if (world == eWorldType.WORLD_3) {
-			return CurrentAllStars > m_dataLoader.GameSettings.MAX_STARS_TO_OPEN_WORLD_3;
+			return CurrentAllStars >= m_dataLoader.GameSettings.MAX_STARS_TO_OPEN_WORLD_3;
 		} else return true;
 	}
 	public int GetWorldStars(eWorldType world) {

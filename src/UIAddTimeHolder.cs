@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Add-time booster button. It is unlocked outside the tutorial from BOOSTER_ADD_TIME_MIN_LEVEL on;
+/// Add-time booster button. It is unlocked outside Chef Championship from BOOSTER_ADD_TIME_MIN_LEVEL on;
 /// when locked it pauses the game and explains the lock.
 /// </summary>
 public class UIAddTimeHolder : MonoBehaviour
@@ -23,7 +23,7 @@ public class UIAddTimeHolder : MonoBehaviour
         GlobalVariables gv = Singleton<GlobalVariables>.Instance;
 
         // Set active if need to check
-        if (gv.GameplayMode != eGameplayMode.TUTORIAL && gv.CurrentLevel >= Singleton<DataLoader>.Instance.GameSettings.BOOSTER_ADD_TIME_MIN_LEVEL)
+        if (gv.GameplayMode != GlobalVariables.GamePlayMode.ChefChampionship && gv.CurrentLevel >= Singleton<DataLoader>.Instance.GameSettings.BOOSTER_ADD_TIME_MIN_LEVEL)
         {
             Enable();
         }

@@ -10,6 +10,11 @@ public class UIIngredientsHolder : MonoBehaviour
     private void Awake()
     {
         m_ingredients = GetComponentsInChildren<UIButtonHolder>();
+        for (int i = 0; i < m_ingredients.Length; i++)
+        {
+            int index = i;
+            m_ingredients[i].btn.onClick.AddListener(() => Singleton<LevelGenerator>.Instance.AddIngredient(index));
+        }
     }
 
     public void SetHoldersSprites(Sprite sprite)

@@ -10,6 +10,11 @@ public class UISideFoodHolder : MonoBehaviour
     private void Awake()
     {
         m_sidefeed = GetComponentsInChildren<UIButtonHolder>();
+        for (int i = 0; i < m_sidefeed.Length; i++)
+        {
+            int index = i;
+            m_sidefeed[i].btn.onClick.AddListener(() => Singleton<LevelGenerator>.Instance.AddSideFood(index));
+        }
     }
 
     public void SetHoldersSprites(Sprite sprite)
