@@ -100,7 +100,7 @@ namespace Example
 			{
 				var button = go.GetComponent<Button>();
 				if (button == null || !button.enabled || !Matches(go, path)) continue;
-				if (!button.interactable)
+				if (!Interactable(button))
 				{
 					locked = locked ?? button;
 					continue;
@@ -139,7 +139,7 @@ namespace Example
 				foreach (var go in Walk(true))
 				{
 					var button = go.GetComponent<Button>();
-					if (button != null && button.enabled) s.AppendLine(Path(go) + (button.interactable ? " [button]" : " [locked]"));
+					if (button != null && button.enabled) s.AppendLine(Path(go) + (Interactable(button) ? " [button]" : " [locked]"));
 					var text = go.GetComponent<Text>();
 					if (text != null && text.enabled && text.text != "") s.AppendLine(Path(go) + ": " + OneLine(text.text));
 				}
@@ -169,7 +169,7 @@ namespace Example
 			s.Append(' ', depth * 2).Append(go.name);
 			if (!go.activeSelf) s.Append(" (off)");
 			var button = go.GetComponent<Button>();
-			if (button != null) s.Append(button.interactable ? " [button]" : " [locked]");
+			if (button != null) s.Append(Interactable(button) ? " [button]" : " [locked]");
 			var text = go.GetComponent<Text>();
 			if (text != null) s.Append(" \"").Append(OneLine(text.text)).Append('"');
 			var image = go.GetComponent<Image>();
@@ -180,6 +180,18 @@ namespace Example
 			if (animator != null) foreach (var b in animator.Bools) s.Append(' ').Append(b.Key).Append('=').Append(b.Value ? "true" : "false");
 			s.AppendLine();
 			for (int i = 0; i < go.transform.childCount; i++) Describe(go.transform.GetChild(i).gameObject, depth + 1, s);
+		}
+
+		/// <summary>As Unity's Selectable.IsInteractable: the button's own flag and every CanvasGroup above it.</summary>
+		static bool Interactable(Button button)
+		{
+			if (!button.interactable) return false;
+			for (var t = button.transform; t != null; t = t.parent)
+			{
+				var group = t.GetComponent<CanvasGroup>();
+				if (group != null && group.enabled && !group.interactable) return false;
+			}
+			return true;
 		}
 
 		static string OneLine(string text)

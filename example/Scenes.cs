@@ -30,7 +30,10 @@ namespace Example
 			}
 		}
 
-		/// <summary>The debug console template: the log panel with its rows' grid, the counts panel.</summary>
+		/// <summary>
+		/// The debug console template: the log panel with its counts and rows' grid (the counts are
+		/// kept current only while it shows), and a second, empty panel.
+		/// </summary>
 		static ConsoleGUI ConsolePrefab()
 		{
 			var console = Prefab<ConsoleGUI>("ConsoleGUI");
@@ -38,10 +41,9 @@ namespace Example
 			console.txtElementPrefab.AddComponent<RectTransform>();
 			console.txtElementPrefab.AddComponent<Text>();
 			var log = Ui("LogPanel", console.transform);
-			var counts = Ui("CountsPanel", console.transform);
+			foreach (var text in new[] { console.txtLog, console.txtErrors, console.txtWarns }) text.transform.SetParent(log.transform, false);
 			console.ContentGrid.SetParent(log.transform, false);
-			foreach (var text in new[] { console.txtLog, console.txtErrors, console.txtWarns }) text.transform.SetParent(counts.transform, false);
-			console.panelList = new System.Collections.Generic.List<GameObject> { log, counts };
+			console.panelList = new System.Collections.Generic.List<GameObject> { log, Ui("SecondPanel", console.transform) };
 			return console;
 		}
 		#endregion
@@ -78,6 +80,7 @@ namespace Example
 			friends.uiFriendPrefab.AddComponent<RectTransform>();
 			var friend = On<UISocialFriend>(friends.uiFriendPrefab);
 			friend.btnText.transform.SetParent(friend.btnInvite.transform, false);
+			friend.btnText.gameObject.AddComponent<UILocale>().key = "label_invite";
 			Make<LoadingMenu>("LoadingMenu", menus);
 
 			var rewards = Make<DailyRewards>("DailyRewards", null);

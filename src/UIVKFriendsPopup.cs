@@ -41,7 +41,9 @@ public class UIVKFriendsPopup : Menu  {
         // duplicate rows under Content.
         Clear();
         // Subscribe before sending the request so the response can't arrive with no handler
-        // attached; the handler unsubscribes itself, so each Show adds exactly one subscription.
+        // attached; one still waiting from a quick close and reopen is removed first, so only one
+        // response builds rows.
+        m_vkManager.OnLoadInvitableFriends -= GetInvitableFriendsResponse;
         m_vkManager.OnLoadInvitableFriends += GetInvitableFriendsResponse;// Request VkontakteFriends
         m_vkManager.GetInvitableFriendsRequest();
     }

@@ -62,7 +62,7 @@ public class VkontaktePopup : Menu
     internal void UpdateButtons()
     {
         // Shows "logout" when logged in, otherwise "login". The same button performs both actions.
-        btnLogin.GetComponentInChildren<Text>().text = m_vkManager.IsLoggedIn ? Localizator.Get("btn_logout") : Localizator.Get("btn_login");
+        btnLogin.GetComponentInChildren<Text>(true).text = m_vkManager.IsLoggedIn ? Localizator.Get("btn_logout") : Localizator.Get("btn_login");
     }
 
     internal void OnClickLogin()

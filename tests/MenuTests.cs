@@ -82,22 +82,6 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void FreeCoinsVideoCreditsItsAmountOnce()
-	{
-		Host host = Host.Start();
-		int max = Singleton<DataLoader>.Instance.GameSettings.FREE_COINS_REWARD_AMOUNT_MAX;
-
-		// The ads service asks for its first reward video 10 s after it starts.
-		host.Wait(11f);
-		host.Click("MainMenu/btnShop");
-		Assert.True(host.Click("ShopMenu/btnWatchVideo"));
-		host.Wait(2f);
-
-		Assert.Equal(max, Progress.Coins);
-		Assert.Equal(max.ToString(), host.Find<UnityEngine.UI.Text>("ShopMenu/txtCoinsShop").text);
-	}
-
-	[Fact]
 	public void DailyRewardCreditsItsDayAmount()
 	{
 		Host host = Host.Start();

@@ -80,6 +80,7 @@ namespace com.playGenesis.VkUnityPlugin
 		internal static void ForgetSession()
 		{
 			CurrentToken = new VKToken();
+			s_instance = null;
 		}
 
 		public void Login()
