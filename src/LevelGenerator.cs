@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Runs a gameplay level: serves orders, takes the ingredients and side foods the player puts on
@@ -360,9 +361,7 @@ public class LevelGenerator : Singleton<LevelGenerator>
 		{
 			coins *= 2;
 		}
-		m_dataLoader.UserProgress.Coins += coins;
-		m_dataLoader.SaveUserProgress();
-		m_menu.RefreshCoins();
+		StartCoroutine(m_dataLoader.MenuManager.MoneyCounter(coins, m_menu.GetComponentInChildren<UICoinHolderHolder>(true).GetComponentInChildren<Text>()));
 
 		Singleton<AnalyticsManager>.Instance.EventFire(new GameOverEvent
 		{

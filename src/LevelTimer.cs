@@ -164,9 +164,7 @@ public class LevelTimer : Singleton<LevelTimer>
 			return false;
 		}
 
-		progress.Coins -= price;
-		m_dataLoader.SaveUserProgress();
-		m_menu.RefreshCoins();
+		StartCoroutine(m_dataLoader.MenuManager.MoneyCounter(-price, m_menu.GetComponentInChildren<UICoinHolderHolder>(true).GetComponentInChildren<Text>()));
 		return true;
 	}
 	#endregion

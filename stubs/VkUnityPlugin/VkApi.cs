@@ -168,20 +168,13 @@ namespace com.playGenesis.VkUnityPlugin
 					response = Items(Friends(true));
 					break;
 				case "groups.getMembers":
-					if (arg("group_id") == "")
-					{
-						Fail(request, 100, "One of the parameters specified was missing or invalid: group_id is undefined");
-						return;
-					}
-					response = Items(Friends(false));
-					break;
 				case "groups.join":
 					if (arg("group_id") == "")
 					{
 						Fail(request, 100, "One of the parameters specified was missing or invalid: group_id is undefined");
 						return;
 					}
-					response = 1L;
+					response = parts[0] == "groups.join" ? (object)1L : Items(Friends(false));
 					break;
 				case "wall.post":
 					response = new Dictionary<string, object> { { "post_id", (long)++s_posts } };
