@@ -128,6 +128,8 @@ public class SocialTests
 	{
 		Host host = LogIn("Vkontakte");
 		Assert.Equal("Log out", Label(host, "VkontaktePopup/btnLogin/Text"));
+		Assert.Equal("VK Player", Label(host, "SocialAvatar/txtUserName"));
+		Assert.NotNull(host.Find<Image>("SocialAvatar/imgAvatar").sprite);
 
 		Assert.True(host.Click("VkontaktePopup/btnInviteFriends"));
 		host.Wait(1f);

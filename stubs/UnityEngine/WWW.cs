@@ -1,8 +1,10 @@
-// Stand-in for Unity's UnityEngine.WWW over HttpClient: GET, or POST with headers. A coroutine
+// Stand-in for Unity's UnityEngine.WWW over HttpClient: GET, or POST with headers; a file:// URL
+// reads the file, or gives an error when it is missing. A coroutine
 // that yields it resumes once the response is in (the frame waits for it, so runs stay
 // repeatable). Texture data becomes a blank Texture2D named for its URL.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -23,6 +25,11 @@ namespace UnityEngine
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_url = url;
+			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+			{
+				m_task = Read(new Uri(url).LocalPath);
+				return;
+			}
 			var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null) request.Content = new ByteArrayContent(postData);
 			if (headers != null)
@@ -49,6 +56,18 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				m_error = e.InnerException?.Message ?? e.Message;
+			}
+		}
+
+		async Task Read(string path)
+		{
+			try
+			{
+				m_bytes = await File.ReadAllBytesAsync(path).ConfigureAwait(false);
+			}
+			catch (Exception e)
+			{
+				m_error = e.Message;
 			}
 		}
 

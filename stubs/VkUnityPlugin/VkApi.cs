@@ -3,10 +3,12 @@
 // account, "VK Player" (id 1000), who has 25 friends (ids 1001..1025, all invitable). Call answers
 // on a later frame, in VK's JSON shape, the methods the game sends: users.get, friends.get,
 // groups.join, wall.post, apps.sendRequest, groups.getMembers, apps.getFriendsList; an unknown
-// method, an empty group id or a call while signed out gets an error. No photo URLs are given, so
-// nothing is downloaded. The sign-in ends when Engine.Reset starts the app anew.
+// method, an empty group id or a call while signed out gets an error. Each user carries the photo
+// fields the request's "fields" names, each a file:// URL of the blank vk_avatar.png next to the
+// program. The sign-in ends when Engine.Reset starts the app anew.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using StandIns;
 using Json = DALTETEC_MiniJSON.Json;
 
@@ -67,6 +69,7 @@ namespace com.playGenesis.VkUnityPlugin
 		const int FriendCount = 25;
 		static VkApi s_instance;
 		static int s_posts, s_requests;
+		static readonly string s_pictureUrl = new Uri(Path.Combine(AppContext.BaseDirectory, "vk_avatar.png")).AbsoluteUri;
 
 		public static VkApi VkApiInstance { get { return s_instance ?? (s_instance = new VkApi()); } }
 
@@ -110,18 +113,25 @@ namespace com.playGenesis.VkUnityPlugin
 			});
 		}
 
-		static Dictionary<string, object> User(long id)
+		static Dictionary<string, object> User(long id, string fields)
 		{
-			return id == AccountId
+			var user = id == AccountId
 				? new Dictionary<string, object> { { "id", id }, { "first_name", "VK" }, { "last_name", "Player" } }
 				: new Dictionary<string, object> { { "id", id }, { "first_name", "Friend" }, { "last_name", (id - AccountId).ToString() } };
+			foreach (string field in fields.Split(','))
+			{
+				if (field.StartsWith("photo_"))
+					user[field] = s_pictureUrl;
+			}
+			return user;
 		}
 
-		static List<object> Friends(bool asUsers)
+		// Users with the named fields, or their ids alone when no fields are named.
+		static List<object> Friends(string fields)
 		{
 			var list = new List<object>();
 			for (long id = AccountId + 1; id <= AccountId + FriendCount; id++)
-				list.Add(asUsers ? (object)User(id) : id);
+				list.Add(fields == "" ? (object)id : User(id, fields));
 			return list;
 		}
 
@@ -161,11 +171,11 @@ namespace com.playGenesis.VkUnityPlugin
 						Fail(request, 113, "Invalid user id");
 						return;
 					}
-					response = new List<object> { User(id) };
+					response = new List<object> { User(id, arg("fields")) };
 					break;
 				case "friends.get":
 				case "apps.getFriendsList":
-					response = Items(Friends(true));
+					response = Items(Friends(arg("fields")));
 					break;
 				case "groups.getMembers":
 				case "groups.join":
@@ -174,7 +184,7 @@ namespace com.playGenesis.VkUnityPlugin
 						Fail(request, 100, "One of the parameters specified was missing or invalid: group_id is undefined");
 						return;
 					}
-					response = parts[0] == "groups.join" ? (object)1L : Items(Friends(false));
+					response = parts[0] == "groups.join" ? (object)1L : Items(Friends(arg("fields")));
 					break;
 				case "wall.post":
 					response = new Dictionary<string, object> { { "post_id", (long)++s_posts } };
