@@ -86,6 +86,13 @@ public class AdsFacebookNative : MonoBehaviour
             if (m_content == null)
                 m_content = transform.GetChild(0);
             m_content.gameObject.SetActive(true);
+            // Hide stops the image downloads; those that did not finish start again.
+            if (nativeAd.IconImageURL != null && nativeAd.IconImage == null)
+                StartCoroutine(nativeAd.LoadIconImage(nativeAd.IconImageURL));
+            if (nativeAd.CoverImageURL != null && nativeAd.CoverImage == null)
+                StartCoroutine(nativeAd.LoadCoverImage(nativeAd.CoverImageURL));
+            if (nativeAd.AdChoicesImageURL != null && nativeAd.AdChoicesImage == null)
+                StartCoroutine(nativeAd.LoadAdChoicesImage(nativeAd.AdChoicesImageURL));
         }
     }
 
@@ -162,6 +169,9 @@ public class AdsFacebookNative : MonoBehaviour
     {
         Log("FACEBOOK ADS: Native ad failed to load with error: " + error);
         Hide();
+        // The failed ad is dropped, so the next Show loads a new one.
+        nativeAd.Dispose();
+        nativeAd = null;
     }
 
     private void NativeAdWillLogImpression()

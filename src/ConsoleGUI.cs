@@ -115,8 +115,8 @@ public class ConsoleGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Reuses existing rows: extra rows are hidden, missing rows are instantiated, so the row count
-    /// only grows until a clear.
+    /// Reuses existing rows: extra rows are hidden until needed again, missing rows are
+    /// instantiated, so the row count only grows until a clear.
     /// </summary>
     private void FillGrid(Queue<CustomConsole.Message> message)
     {
@@ -152,6 +152,7 @@ public class ConsoleGUI : MonoBehaviour
         // was grown to at least message.Count above.
         foreach (CustomConsole.Message item in message)
         {
+            m_textList[j].gameObject.SetActive(true);
             m_textList[j].text = item.Log.Trim();
             m_AllLogCount++;
             switch (item.Type)

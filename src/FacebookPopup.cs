@@ -128,5 +128,7 @@ public class FacebookPopup : Menu
             m_fbManager.OnLogout -= OnLogout;
             m_fbManager = null;
         }
+        if (m_vkManager != null)
+            m_vkManager.OnLogout -= OnVKLogout;
     }
 }

@@ -44,5 +44,6 @@ public class ParseRequester : MonoBehaviour
             Debug.Log("GARLEVAN API: Success: " + request.text);
             resultCallback?.Invoke(true, request.text);
         }
+        request.Dispose();
     }
 }

@@ -23,11 +23,10 @@ public class SettingsPopup : Menu
         txtVersion.text = Singleton<DataLoader>.Instance.Version;
     }
 
-    protected override void Start()
+    internal override void Show()
     {
-        base.Start();
-        // The ad is shown in Start, which runs once, while Hide runs on every close. A later
-        // reopen therefore does not show the ad again through this class.
+        base.Show();
+        // The ad is shown on every opening, as Hide hides it on every close.
         AdsFacebookNativeSettings.Show();
     }
 

@@ -105,6 +105,7 @@ public class UISocialFriend : MonoBehaviour
         if (wwwRequest.error != null)
         {
             Debug.Log(wwwRequest.error);
+            wwwRequest.Dispose();
             yield break;
         }
         else
@@ -128,6 +129,7 @@ public class UISocialFriend : MonoBehaviour
 	{
         if (imgAvatar.sprite != null)
 		{
+            Destroy(imgAvatar.sprite.texture);
             Destroy(imgAvatar.sprite);
 		}
 	}

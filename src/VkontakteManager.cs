@@ -174,9 +174,10 @@ public void Login()
             return;
 
         vkApi.LoggedOut -= OnLoggedOut;
-        // The avatar sprite belongs to this manager and is destroyed on logout.
+        // The avatar sprite and its texture belong to this manager and are destroyed on logout.
         if (m_userPicture != null)
         {
+            Destroy(m_userPicture.texture);
             Destroy(m_userPicture);
             m_userPicture = null;
         }
@@ -280,6 +281,7 @@ public void Login()
         if (wwwRequest.error != null)
         {
             Debug.Log(wwwRequest.error);
+            wwwRequest.Dispose();
             yield break;
         }
 
@@ -415,7 +417,7 @@ public void Login()
         }
         var r = new VK.VKRequest
         {
-            url = string.Format("wall.post?owner_id={0}&message={1}&attachments={2}", UserId, message,Singleton<DataLoader>.Instance.GarlevanData.StoreAppURL),
+            url = string.Format("wall.post?owner_id={0}&message={1}&attachments={2}", UserId, Uri.EscapeDataString(message),Singleton<DataLoader>.Instance.GarlevanData.StoreAppURL),
             CallBackFunction = (response) =>
             {
                 if (response.error != null)

@@ -41,7 +41,8 @@ public class VkontaktePopup : Menu
         // Handlers are rebound on each Show with RemoveAllListeners first, so repeated shows never
         // stack duplicate clicks.
         btnLogin.gameObject.SetActive(true);
-        btnLogin.interactable = true;
+        // A login still waiting from an earlier opening keeps the button disabled.
+        btnLogin.interactable = !m_waitLogin;
         btnLogin.onClick.RemoveAllListeners();
         btnLogin.onClick.AddListener(OnClickLogin);
         btnJoinGroupGarlevan.onClick.RemoveAllListeners();

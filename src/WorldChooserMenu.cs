@@ -162,8 +162,8 @@ public class WorldChooserMenu: Menu
     }
 
     /// <summary>
-    /// Championship and TimeAttack load the GamePlay scene straight away and stop the menu music;
-    /// Career opens the level chooser. World 1 is never checked for being open.
+    /// Championship and TimeAttack load the GamePlay scene straight away and, for an open world,
+    /// stop the menu music; Career opens the level chooser. World 1 is never checked for being open.
     /// </summary>
     internal void StartModeOrLevelSelector()
     {
@@ -171,7 +171,8 @@ public class WorldChooserMenu: Menu
         {
             case GlobalVariables.GamePlayMode.ChefChampionship:
                 Debug.Log("Pusti SAMPIONAT mode");
-                Singleton<SoundManager>.Instance.Stop_MenuMusic();
+                if (m_globalVars.WorldIsOpen(m_globalVars.WorldSelected.World))
+                    Singleton<SoundManager>.Instance.Stop_MenuMusic();
                 switch (m_globalVars.WorldSelected.World)
                 {
                     case eWorldType.WORLD_3:
@@ -243,7 +244,8 @@ public class WorldChooserMenu: Menu
                 break;
             case GlobalVariables.GamePlayMode.TimeAttack:
                 Debug.Log("Pusti TIME-ATTACK mode");
-                Singleton<SoundManager>.Instance.Stop_MenuMusic();
+                if (m_globalVars.WorldIsOpen(m_globalVars.WorldSelected.World))
+                    Singleton<SoundManager>.Instance.Stop_MenuMusic();
                 switch (m_globalVars.WorldSelected.World)
                 {
                     case eWorldType.WORLD_3:

@@ -173,6 +173,43 @@ public class AdsAndPopupsTests
 			Environment.SetEnvironmentVariable("FACEBOOK_INSTALLED", null);
 		}
 	}
+
+	[Fact]
+	public void NativeAdHiddenWhileItsImagesDownloadGetsThemWhenShownAgain()
+	{
+		var host = Host.Start();
+		Assert.True(host.Click("MainMenu/btnPlay"));
+		host.Wait(1f);
+		Assert.True(host.Click("WorldChooserMenu/btnPlay"));
+		Assert.True(host.Click("LevelChooserMenu/btnBack"));
+		host.Wait(1f);
+
+		Assert.True(host.Click("WorldChooserMenu/btnPlay"));
+		host.Wait(1f);
+
+		Assert.Equal("native_ad_icon", host.Find<Image>("AdsFacebookNativeLevelSelect/Content/iconImage").sprite.name);
+		Assert.Equal("native_ad_cover", host.Find<Image>("AdsFacebookNativeLevelSelect/Content/coverImage").sprite.name);
+	}
+
+	[Fact]
+	public void NativeAdThatFailedToLoadLoadsAgainOnTheNextShow()
+	{
+		var host = Host.Start();
+		Assert.True(host.Click("MainMenu/btnPlay"));
+		host.Wait(1f);
+		host.Execute("network off");
+		Assert.True(host.Click("WorldChooserMenu/btnPlay"));
+		host.Wait(1f);
+		Assert.Null(host.Find<Text>("AdsFacebookNativeLevelSelect/Content/title"));
+		host.Execute("network on");
+		Assert.True(host.Click("LevelChooserMenu/btnBack"));
+		host.Wait(1f);
+
+		Assert.True(host.Click("WorldChooserMenu/btnPlay"));
+		host.Wait(1f);
+
+		Assert.Equal("Stand-in native ad", host.Find<Text>("AdsFacebookNativeLevelSelect/Content/title").text);
+	}
 	#endregion
 
 	#region CONSOLE (job 17)
@@ -213,6 +250,38 @@ public class AdsAndPopupsTests
 		for (int i = 0; i < 600; i++) Debug.Log("line " + i);
 		Assert.Equal("Logs: 500", host.Find<Text>("txtLog").text);
 		Assert.Equal("Errors: 0", host.Find<Text>("txtErrors").text);
+	}
+
+	[Fact]
+	public void DebugConsoleTakesLogsFromSeveralThreadsWhileItsPanelIsOpen()
+	{
+		var host = Host.Start();
+		Assert.True(host.Click("ConsoleGUI(Clone)/btnDebug"));
+		Assert.True(host.Click("ConsoleGUI(Clone)/btnClear"));
+
+		var workers = Enumerable.Range(0, 4).Select(t => System.Threading.Tasks.Task.Run(() =>
+		{
+			for (int i = 0; i < 1000; i++) Debug.Log("thread " + t + " line " + i);
+		}));
+		System.Threading.Tasks.Task.WhenAll(workers).Wait();
+		Debug.Log("main");
+
+		Assert.Equal("Logs: 500", host.Find<Text>("txtLog").text);
+	}
+
+	[Fact]
+	public void DebugConsoleShowsRowsAgainWhenTheLogGrowsAfterTheQueueShrank()
+	{
+		var host = Host.Start();
+		Assert.True(host.Click("ConsoleGUI(Clone)/btnDebug"));
+		var console = host.Find<ConsoleGUI>().gameObject;
+		console.SetActive(false);
+		console.SetActive(true);
+
+		for (int i = 0; i < 600; i++) Debug.Log("line " + i);
+
+		Assert.Equal("Logs: 500", host.Find<Text>("txtLog").text);
+		Assert.Equal(500, host.Show("LogPanel").Split('\n').Count(l => l.Contains("LogRow") && !l.Contains("(off)")));
 	}
 	#endregion
 

@@ -16,8 +16,10 @@ namespace UnityEngine
 	{
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { name = texture == null ? "" : texture.name };
+			return new Sprite { name = texture == null ? "" : texture.name, texture = texture };
 		}
+
+		public Texture2D texture { get; private set; }
 
 		// Stand-in only: placeholder art named for what it is.
 		public static Sprite Blank(string name)

@@ -19,6 +19,8 @@ namespace UnityEngine
 		static bool s_inFrame, s_loading;
 		static string s_pendingScene;
 		internal static string s_activeScene = "";
+		// The thread that started the app; Unity's object API runs on it alone.
+		internal static System.Threading.Thread s_mainThread;
 
 		public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
 
@@ -86,6 +88,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			s_mainThread = System.Threading.Thread.CurrentThread;
 			s_pendingScene = null;
 			s_buildDepth = 0;
 			s_inFrame = s_loading = false;

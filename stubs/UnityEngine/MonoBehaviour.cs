@@ -100,6 +100,7 @@ namespace UnityEngine
 		readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		object m_wait;
 		double m_until;
+		int m_frame;
 		internal bool m_done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -116,7 +117,7 @@ namespace UnityEngine
 				case WWW w: w.Wait(); return true;
 				case Coroutine c: return c.m_done;
 				case CustomYieldInstruction y: return !y.keepWaiting;
-				default: return true;
+				default: return Time.s_frame > m_frame;
 			}
 		}
 
@@ -150,6 +151,8 @@ namespace UnityEngine
 					continue;
 				}
 				if (m_wait is WaitForSeconds s) m_until = Time.s_time + s.m_Seconds;
+				// yield return null resumes on the next frame, as in Unity.
+				m_frame = Time.s_frame;
 				return;
 			}
 		}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object: names, destroyed-is-null comparison, Destroy,
-// DontDestroyOnLoad, Instantiate (deep copy of a GameObject tree) and FindObject(s)OfType.
+// DontDestroyOnLoad, Instantiate (deep copy of a GameObject tree, main thread only) and FindObject(s)OfType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,6 +53,7 @@ namespace UnityEngine
 		public static Object Instantiate(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+			if (System.Threading.Thread.CurrentThread != Engine.s_mainThread) throw new InvalidOperationException("Instantiate can only be called from the main thread.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) return (Object)original.MemberwiseClone();
 			var map = new Dictionary<Object, Object>();

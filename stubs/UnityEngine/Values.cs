@@ -59,6 +59,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static double s_time;
+		internal static int s_frame;
 
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get; private set; }
@@ -70,11 +71,13 @@ namespace UnityEngine
 			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			s_time += deltaTime;
+			s_frame++;
 		}
 
 		internal static void Reset()
 		{
 			s_time = 0;
+			s_frame = 0;
 			deltaTime = unscaledDeltaTime = 0f;
 			timeScale = 1f;
 		}
