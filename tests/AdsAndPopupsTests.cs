@@ -9,7 +9,7 @@ using ValidationServer;
 using Xunit;
 
 /// <summary>
-/// Jobs 9, 14, 17 and 18: the double-coins and remove-ads purchases, interstitials, banners and
+/// The double-coins and remove-ads purchases, interstitials, banners and
 /// native ads, the debug console, the message, two-button, dialog and level-complete pop-ups, and
 /// the camera's letterboxing.
 /// </summary>
@@ -57,7 +57,7 @@ public class AdsAndPopupsTests
 	}
 	#endregion
 
-	#region PURCHASES (job 9)
+	#region PURCHASES
 	[Fact]
 	public void DoubleCoinsPopupBuysTheUpgradeLockingOkMeanwhileAndCloses()
 	{
@@ -115,7 +115,7 @@ public class AdsAndPopupsTests
 	}
 	#endregion
 
-	#region ADS (job 14)
+	#region ADS
 	[Fact]
 	public void BannerInMainSceneNativeAdOnMenuAndInterstitialBetweenScreens()
 	{
@@ -212,7 +212,7 @@ public class AdsAndPopupsTests
 	}
 	#endregion
 
-	#region CONSOLE (job 17)
+	#region CONSOLE
 	[Fact]
 	public void DebugConsoleShowsLogRowsWithCountsClearsAndCyclesPanels()
 	{
@@ -285,7 +285,7 @@ public class AdsAndPopupsTests
 	}
 	#endregion
 
-	#region POPUPS AND CAMERA (job 18)
+	#region POPUPS AND CAMERA
 	[Fact]
 	public void MessagePopupTellsOfNoInternetAndOkClosesIt()
 	{

@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 5, 6 and 7: Career levels, Time Attack and Chef Championship, played through the host's
-/// clicks and waits (issue 6).
+/// Career levels, Time Attack and Chef Championship, played through the host's
+/// clicks and waits.
 /// </summary>
 [Collection("Game")]
 public class GameplayTests
