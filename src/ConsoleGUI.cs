@@ -140,9 +140,9 @@ public class ConsoleGUI : MonoBehaviour
         {
             for (int i = m_textList.Count; i < message.Count; i++)
             {
-                GameObject @object = Instantiate(txtElementPrefab);
-                Text txt = @object.GetComponent<Text>();
-                @object.transform.SetParent(ContentGrid, false);
+                GameObject element = Instantiate(txtElementPrefab);
+                Text txt = element.GetComponent<Text>();
+                element.transform.SetParent(ContentGrid, false);
                 m_textList.Add(txt);
             }
         }

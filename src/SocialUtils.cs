@@ -40,8 +40,8 @@ public class SocialUtils
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
-			int num = Convert.ToInt32(list[i]);
-			if (num == id)
+			int itemId = Convert.ToInt32(list[i]);
+			if (itemId == id)
 			{
 				return true;
 			}
