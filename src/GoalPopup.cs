@@ -57,7 +57,6 @@ public class GoalPopup : Menu
         base.Show();
 
         GlobalVariables globVars = Singleton<GlobalVariables>.Instance;
-        GlobalVariables.GamePlayMode currMode = globVars.GameplayMode;
         int levelIndex = globVars.CurrentLevel - 1;
         Debug.Log("LEVEL GENERATOR: Goal Popup: current level = " + levelIndex);
         LevelsParser.LevelStruct currentLevel = LevelsParser.ListOfLevels[levelIndex];

@@ -112,9 +112,7 @@ public class MainGameMenu : Menu
 	private Animator FindAnimator(string name)
 	{
 		Animator[] animators = this.GetComponentsInChildren<Animator>();
-		Animator retVal = animators.Where(x => x.gameObject.name.Equals(name)).FirstOrDefault() as Animator;
-		
-		return retVal;
+		return animators.Where(x => x.gameObject.name.Equals(name)).FirstOrDefault();
 	}
 
 	/// <summary>

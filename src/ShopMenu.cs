@@ -218,7 +218,7 @@ public class ShopMenu : Menu
 					else
 					{
 						// do animation
-						StartCoroutine(m_mngr.MoneyCounter((int)iap.Quantity, txtCoinsShop));
+						StartCoroutine(m_mngr.MoneyCounter(iap.Quantity, txtCoinsShop));
 					}
 				}
 				

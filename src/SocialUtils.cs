@@ -75,8 +75,7 @@ public class SocialUtils
 			return null;
 		}
 		
-		var items = (List<object>)resp["items"];
-		return items;
+		return (List<object>)resp["items"];
 	}
 
 	public static List<object> VKDeserializeAppFriendsResponse(string response)

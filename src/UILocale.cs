@@ -46,8 +46,7 @@ public class UILocale : MonoBehaviour
 
     void UpdateLabel()
     {
-        string _text = GetText();
-        Set(_text);
+        Set(GetText());
     }
 
     public string GetText()
